@@ -218,11 +218,10 @@ namespace BP_Xamarin
             for (int i = 0; i < parsedJson.Count; i++ )
             {
                 var entry = parsedJson[i];
-                entry = entry.Substring(1, entry.Length - 2);
-                string id_string = (string)parsedJson.id_text;
-                string headline = (string)parsedJson.nazev;
-                string perex = (string)parsedJson.perex;
-                string url = (string)parsedJson.url;
+                string id_string = (string)entry.id_text;
+                string headline = (string)entry.nazev;
+                string perex = (string)entry.perex;
+                string url = (string)entry.url;
                 
 
 

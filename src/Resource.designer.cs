@@ -58,22 +58,22 @@ namespace BP_Xamarin {
         public class Id {
             
             // aapt resource value: 0x7f070004
-            public const int aDate = 2131165188;
+            public const int tvDate = 2131165188;
             
             // aapt resource value: 0x7f070007
-            public const int aPerex = 2131165191;
+            public const int tvPerex = 2131165191;
             
             // aapt resource value: 0x7f070005
-            public const int aText = 2131165189;
+            public const int webview = 2131165189;
             
             // aapt resource value: 0x7f070003
-            public const int aTitle = 2131165187;
+            public const int tvHeadline = 2131165187;
             
             // aapt resource value: 0x7f070002
-            public const int butNext = 2131165186;
+            public const int nextB = 2131165186;
             
             // aapt resource value: 0x7f070001
-            public const int butPrev = 2131165185;
+            public const int previousB = 2131165185;
             
             // aapt resource value: 0x7f070000
             public const int footer = 2131165184;
@@ -82,7 +82,7 @@ namespace BP_Xamarin {
             public const int fragment_container = 2131165193;
             
             // aapt resource value: 0x7f070008
-            public const int openUrl = 2131165192;
+            public const int openBrowser = 2131165192;
             
             // aapt resource value: 0x7f070006
             public const int urlLayout = 2131165190;
@@ -98,10 +98,10 @@ namespace BP_Xamarin {
         public class Layout {
             
             // aapt resource value: 0x7f030000
-            public const int footer = 2130903040;
+            public const int buttonsLayout_footer = 2130903040;
             
             // aapt resource value: 0x7f030001
-            public const int fragment_article = 2130903041;
+            public const int articleFragment_layout = 2130903041;
             
             // aapt resource value: 0x7f030002
             public const int Main = 2130903042;
@@ -126,7 +126,7 @@ namespace BP_Xamarin {
             public const int next_button = 2131034118;
             
             // aapt resource value: 0x7f050003
-            public const int no_connection = 2131034115;
+            public const int noInternet = 2131034115;
             
             // aapt resource value: 0x7f050001
             public const int pre_art_number = 2131034113;
