@@ -106,7 +106,6 @@ public class JobsTest
         Assert.Equal("No internet connection.", Device.Dialog);
         Assert.Null(activity.FindViewById<WebView>(Resource.Id.webview).Data);
 
-        Device.Dialog = null;
         Device.Start(typeof(MainActivity).Assembly);
         Assert.Equal("No internet connection.", Device.Dialog);
     }
