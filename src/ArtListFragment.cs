@@ -91,9 +91,10 @@ namespace BP_Xamarin
             int numberOfArticles = 20;
 
             var inflater = Activity.LayoutInflater;
-            // The next and previous buttons sit in a footer, so they stay below the last article.
+            // The next and previous buttons sit in a footer, so they stay below the last article;
+            // it is not selectable, so a tap beside the buttons opens no article.
             var loaderLayout = (LinearLayout)inflater.Inflate(Resource.Layout.buttonsLayout_footer, null);
-            ListView.AddFooterView(loaderLayout);
+            ListView.AddFooterView(loaderLayout, null, false);
 
             Button nextB = view.FindViewById<Button>(Resource.Id.nextB);
             Button previousB = view.FindViewById<Button>(Resource.Id.previousB);
@@ -141,8 +142,8 @@ namespace BP_Xamarin
         {
             base.OnListItemClick(l, v, position, id);
 
-            // The footer is not in ITEMS; positions line up with ITEMS only while footer clicks do
-            // not reach this call.
+            // The footer is not in ITEMS; it was added not selectable, so its clicks do not reach
+            // this call and positions line up with ITEMS.
             if (mListener != null)
                 mListener.loadArticleFragment(ArticleList.ITEMS.ElementAt(position).id, ArticleList.ITEMS.ElementAt(position));
         }
@@ -172,8 +173,15 @@ namespace BP_Xamarin
 
             if (netInfo != null && netInfo.IsConnected)
             {
-
-                await DownloadList(stringUrl);
+                // A failed request or an answer that is not the list keeps the page shown.
+                try
+                {
+                    await DownloadList(stringUrl);
+                }
+                catch (Exception e) when (e is WebException || e is JsonException)
+                {
+                    Console.WriteLine("Error fetching data: {0}", e.Message);
+                }
             }
             else
             {
@@ -205,16 +213,20 @@ namespace BP_Xamarin
         
         private void ParseAndDisplay(string json)
         {
+            // The fragment is detached when the user left before the download ended.
+            if (Activity == null)
+                return;
+
             // Drops the first 10 characters and the last one of the response, so the JSON array
             // nested inside it remains; a response shorter than 11 characters throws.
             string v = json.Remove(0, 10);
             v = v.Remove(v.Length - 1);
 
 
-            // The old page is cleared before parsing, so a parse error leaves ITEMS empty.
-            ArticleList.clearArticlesList();
-
             dynamic parsedJson = JsonConvert.DeserializeObject(v);
+
+            // The old page is cleared once the answer parsed, so a parse error keeps it in ITEMS.
+            ArticleList.clearArticlesList();
             for (int i = 0; i < parsedJson.Count; i++ )
             {
                 var entry = parsedJson[i];

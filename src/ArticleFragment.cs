@@ -150,7 +150,8 @@ namespace BP_Xamarin
 
        
         /// <summary>
-        /// async void: an exception thrown by the download is not caught here.
+        /// async void: a failed request or an answer that is not an article is caught here and
+        /// only logged.
         /// </summary>
         private async void triggerDownload(string stringUrl)
         {
@@ -161,8 +162,14 @@ namespace BP_Xamarin
 
             if (netInfo != null && netInfo.IsConnected)
             {
-
-                await DownloadArticle(stringUrl);
+                try
+                {
+                    await DownloadArticle(stringUrl);
+                }
+                catch (Exception e) when (e is WebException || e is JsonException)
+                {
+                    Console.WriteLine("Error fetching data: {0}", e.Message);
+                }
             }
             else
             {
@@ -201,6 +208,10 @@ namespace BP_Xamarin
 
         private void ParseAndDisplay(string json)
         {
+            // The fragment is detached when the user left before the download ended.
+            if (Activity == null)
+                return;
+
             // Views are looked up through the Activity because this can run after the fragment's
             // own fields were set.
             tvTitle = Activity.FindViewById<TextView>(Resource.Id.tvHeadline);

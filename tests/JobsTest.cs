@@ -10,20 +10,42 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
-/// One test a job, through MainActivity started as the example starts it, against the portal
-/// replacement on a free loopback port. One class, so the tests run one at a time: the app keeps
-/// static state.
+/// One test a job, then the failures the jobs meet, through MainActivity started as the example
+/// starts it, against the portal replacement on a free loopback port. One class, so the tests run
+/// one at a time: the app keeps static state.
 /// </summary>
 public class JobsTest
 {
+    private static readonly WebProxy portal, signInPage, nowhere;
+
     static JobsTest()
+    {
+        portal = new WebProxy("127.0.0.1", FreePort());
+        Portal.Start(portal.Address.Port);
+        // Answers every request with an HTML page, as a network's sign-in page does.
+        signInPage = new WebProxy("127.0.0.1", FreePort());
+        var listener = new HttpListener();
+        listener.Prefixes.Add("http://+:" + signInPage.Address.Port + "/");
+        listener.Start();
+        Task.Run(() =>
+        {
+            while (true)
+            {
+                var response = listener.GetContext().Response;
+                response.OutputStream.Write("<html><body>Sign in to use this network.</body></html>"u8);
+                response.Close();
+            }
+        });
+        nowhere = new WebProxy("127.0.0.1", FreePort());
+    }
+
+    private static int FreePort()
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        Portal.Start(port);
-        WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", port);
+        return port;
     }
 
     private readonly Activity activity;
@@ -31,6 +53,7 @@ public class JobsTest
     public JobsTest()
     {
         Device.NetworkOn = true;
+        WebRequest.DefaultWebProxy = portal;
         activity = Device.Start(typeof(MainActivity).Assembly);
     }
 
@@ -45,11 +68,10 @@ public class JobsTest
 
     private void Tap(int id) => Device.Run(() => activity.FindViewById<Button>(id).PerformClick());
 
-    private void TapRow(Func<JToken, bool> which)
-    {
-        int row = Portal.Articles.Take(20).ToList().FindIndex(a => which(a));
-        Device.Run(() => activity.FindViewById<ListView>(Android.Resource.Id.List).PerformItemClick(null, row, row));
-    }
+    private void TapRow(Func<JToken, bool> which) => TapPosition(Portal.Articles.Take(20).ToList().FindIndex(a => which(a)));
+
+    private void TapPosition(int position) =>
+        Device.Run(() => activity.FindViewById<ListView>(Android.Resource.Id.List).PerformItemClick(null, position, position));
 
     [Fact]
     public void StartShowsPageOneWithPreviousDisabled()
@@ -57,6 +79,10 @@ public class JobsTest
         Assert.Equal(Titles(0, 20), Rows());
         Assert.False(activity.FindViewById<Button>(Resource.Id.previousB).Enabled);
         Assert.True(activity.FindViewById<Button>(Resource.Id.nextB).Enabled);
+
+        // The footer, tapped beside its buttons, opens no article.
+        TapPosition(20);
+        Assert.Equal(Titles(0, 20), Rows());
     }
 
     [Fact]
@@ -69,6 +95,38 @@ public class JobsTest
         Tap(Resource.Id.previousB);
         Assert.Equal(Titles(0, 20), Rows());
         Assert.False(activity.FindViewById<Button>(Resource.Id.previousB).Enabled);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void FailedDownloadKeepsTheScreen(bool serverDown)
+    {
+        WebRequest.DefaultWebProxy = serverDown ? nowhere : signInPage;
+        Tap(Resource.Id.nextB);
+        Assert.Equal(Titles(0, 20), Rows());
+
+        TapRow(a => (string)a["url"] == "");
+        Assert.Null(activity.FindViewById<WebView>(Resource.Id.webview).Data);
+    }
+
+    [Fact]
+    public void BackWhileADownloadRuns()
+    {
+        Device.Run(() =>
+        {
+            activity.FindViewById<Button>(Resource.Id.nextB).PerformClick();
+            activity.OnBackPressed();
+        });
+
+        var restarted = Device.Start(typeof(MainActivity).Assembly);
+        int row = Portal.Articles.Take(20).ToList().FindIndex(a => (string)a["url"] == "");
+        Device.Run(() =>
+        {
+            restarted.FindViewById<ListView>(Android.Resource.Id.List).PerformItemClick(null, row, row);
+            // Once the article's screen is up, while its download runs.
+            SynchronizationContext.Current.Post(_ => restarted.OnBackPressed(), null);
+        });
     }
 
     [Fact]

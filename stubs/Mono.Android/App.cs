@@ -31,6 +31,9 @@ namespace Android.App
         public LayoutInflater LayoutInflater { get; } = new LayoutInflater();
 
         public T FindViewById<T>(int id) where T : View => content.FindViewById<T>(id);
+
+        /// <summary>With nothing on the back stack, Back finishes the activity: its fragments are detached.</summary>
+        public virtual void OnBackPressed() => FragmentManager.Destroy();
     }
 
     public class Fragment
@@ -75,6 +78,7 @@ namespace Android.App
     {
         private readonly Activity activity;
         private readonly List<(int container, Fragment fragment)> added = new();
+        internal bool Destroyed;
 
         internal FragmentManager(Activity activity) => this.activity = activity;
 
@@ -86,6 +90,7 @@ namespace Android.App
             foreach (var old in added.Where(a => replace && a.container == containerId).ToList())
             {
                 container.RemoveView(old.fragment.view);
+                old.fragment.Activity = null;
                 added.Remove(old);
             }
             added.Add((containerId, fragment));
@@ -96,9 +101,16 @@ namespace Android.App
             fragment.OnViewCreated(fragment.view, null);
             container.AddView(fragment.view);
         }
+
+        internal void Destroy()
+        {
+            Destroyed = true;
+            added.ForEach(a => a.fragment.Activity = null);
+            added.Clear();
+        }
     }
 
-    /// <summary>Commit runs the operations on the main looper, as Android does.</summary>
+    /// <summary>Commit runs the operations on the main looper, as Android does, and throws once the activity is destroyed.</summary>
     public class FragmentTransaction
     {
         private readonly FragmentManager manager;
@@ -120,6 +132,8 @@ namespace Android.App
 
         public int Commit()
         {
+            if (manager.Destroyed)
+                throw new InvalidOperationException("Activity has been destroyed");
             Device.Looper.Post(_ => operations.ForEach(operation => operation()), null);
             return 0;
         }

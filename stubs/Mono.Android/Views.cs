@@ -100,7 +100,12 @@ namespace Android.Widget
     {
         private readonly T[] objects;
 
-        public ArrayAdapter(Context context, int resource, int textViewResourceId, T[] objects) => this.objects = objects;
+        /// <summary>Android's adapter takes its inflater from the context, so a null context throws.</summary>
+        public ArrayAdapter(Context context, int resource, int textViewResourceId, T[] objects)
+        {
+            ArgumentNullException.ThrowIfNull(context);
+            this.objects = objects;
+        }
 
         public int Count => objects.Length;
 
@@ -111,13 +116,21 @@ namespace Android.Widget
     public class ListView : ViewGroup
     {
         internal Action<int> ItemClick;
+        private readonly List<bool> footerSelectable = new();
 
         public IListAdapter Adapter { get; set; }
 
-        public void AddFooterView(View v) => AddView(v);
+        public void AddFooterView(View v, object data, bool isSelectable)
+        {
+            AddView(v);
+            footerSelectable.Add(isSelectable);
+        }
 
+        /// <summary>A tap at the position; as on Android, one on a footer added not selectable reaches no listener.</summary>
         public bool PerformItemClick(View view, int position, long id)
         {
+            if (position >= Adapter.Count && !footerSelectable[position - Adapter.Count])
+                return false;
             ItemClick?.Invoke(position);
             return ItemClick != null;
         }
