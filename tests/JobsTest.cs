@@ -68,7 +68,10 @@ public class JobsTest
 
     private void Tap(int id) => Device.Run(() => activity.FindViewById<Button>(id).PerformClick());
 
-    private void TapRow(Func<JToken, bool> which) => TapPosition(Portal.Articles.Take(20).ToList().FindIndex(a => which(a)));
+    /// <summary>The position of the first article on page 1 that matches.</summary>
+    private static int Row(Func<JToken, bool> which) => Portal.Articles.Take(20).ToList().FindIndex(a => which(a));
+
+    private void TapRow(Func<JToken, bool> which) => TapPosition(Row(which));
 
     private void TapPosition(int position) =>
         Device.Run(() => activity.FindViewById<ListView>(Android.Resource.Id.List).PerformItemClick(null, position, position));
@@ -120,7 +123,7 @@ public class JobsTest
         });
 
         var restarted = Device.Start(typeof(MainActivity).Assembly);
-        int row = Portal.Articles.Take(20).ToList().FindIndex(a => (string)a["url"] == "");
+        int row = Row(a => (string)a["url"] == "");
         Device.Run(() =>
         {
             restarted.FindViewById<ListView>(Android.Resource.Id.List).PerformItemClick(null, row, row);
