@@ -63,13 +63,13 @@ namespace BP_Xamarin
             else
             {
 
-                var v = new string[ArticleList.ITEMS.Count];
+                var headlines = new string[ArticleList.ITEMS.Count];
                 for (int i = 0; i < ArticleList.ITEMS.Count; i++)
                 {
-                    v[i] = ((ArticleList.ITEMS[i]).toString());
+                    headlines[i] = ((ArticleList.ITEMS[i]).toString());
                 }
 
-                ListAdapter = new ArrayAdapter<string>(Activity, Android.Resource.Layout.SimpleListItem1, Android.Resource.Id.Text1, v);
+                ListAdapter = new ArrayAdapter<string>(Activity, Android.Resource.Layout.SimpleListItem1, Android.Resource.Id.Text1, headlines);
             }
 
         }
@@ -80,13 +80,13 @@ namespace BP_Xamarin
 
             // The adapter is set again here so the list also shows the current ITEMS after the
             // view is recreated.
-            var v = new string[ArticleList.ITEMS.Count];
+            var headlines = new string[ArticleList.ITEMS.Count];
             for (int i = 0; i < ArticleList.ITEMS.Count; i++)
             {
-                v[i] = ((ArticleList.ITEMS[i]).toString());
+                headlines[i] = ((ArticleList.ITEMS[i]).toString());
             }
 
-            ListAdapter = new ArrayAdapter<string>(Activity, Android.Resource.Layout.SimpleListItem1, Android.Resource.Id.Text1, v);
+            ListAdapter = new ArrayAdapter<string>(Activity, Android.Resource.Layout.SimpleListItem1, Android.Resource.Id.Text1, headlines);
 
             int numberOfArticles = 20;
 
@@ -219,11 +219,11 @@ namespace BP_Xamarin
 
             // Drops the first 10 characters and the last one of the response, so the JSON array
             // nested inside it remains; a response shorter than 11 characters throws.
-            string v = json.Remove(0, 10);
-            v = v.Remove(v.Length - 1);
+            string articlesJson = json.Remove(0, 10);
+            articlesJson = articlesJson.Remove(articlesJson.Length - 1);
 
 
-            dynamic parsedJson = JsonConvert.DeserializeObject(v);
+            dynamic parsedJson = JsonConvert.DeserializeObject(articlesJson);
 
             // The old page is cleared once the answer parsed, so a parse error keeps it in ITEMS.
             ArticleList.clearArticlesList();
@@ -245,13 +245,13 @@ namespace BP_Xamarin
             // display the list
             if (first)
             {
-                var v1 = new string[ArticleList.ITEMS.Count];
+                var headlines = new string[ArticleList.ITEMS.Count];
                 for (int i = 0; i < ArticleList.ITEMS.Count; i++)
                 {
-                    v1[i] = ((ArticleList.ITEMS[i]).toString());
+                    headlines[i] = ((ArticleList.ITEMS[i]).toString());
                 }
 
-                ListAdapter = new ArrayAdapter<string>(Activity, Android.Resource.Layout.SimpleListItem1, Android.Resource.Id.Text1, v1);
+                ListAdapter = new ArrayAdapter<string>(Activity, Android.Resource.Layout.SimpleListItem1, Android.Resource.Id.Text1, headlines);
             }
 
             if(page_changed)
