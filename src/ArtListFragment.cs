@@ -66,7 +66,7 @@ namespace BP_Xamarin
                 var headlines = new string[ArticleList.ITEMS.Count];
                 for (int i = 0; i < ArticleList.ITEMS.Count; i++)
                 {
-                    headlines[i] = ((ArticleList.ITEMS[i]).toString());
+                    headlines[i] = ArticleList.ITEMS[i].toString();
                 }
 
                 ListAdapter = new ArrayAdapter<string>(Activity, Android.Resource.Layout.SimpleListItem1, Android.Resource.Id.Text1, headlines);
@@ -83,7 +83,7 @@ namespace BP_Xamarin
             var headlines = new string[ArticleList.ITEMS.Count];
             for (int i = 0; i < ArticleList.ITEMS.Count; i++)
             {
-                headlines[i] = ((ArticleList.ITEMS[i]).toString());
+                headlines[i] = ArticleList.ITEMS[i].toString();
             }
 
             ListAdapter = new ArrayAdapter<string>(Activity, Android.Resource.Layout.SimpleListItem1, Android.Resource.Id.Text1, headlines);
@@ -93,7 +93,7 @@ namespace BP_Xamarin
             var inflater = Activity.LayoutInflater;
             // The next and previous buttons sit in a footer, so they stay below the last article;
             // it is not selectable, so a tap beside the buttons opens no article.
-            var loaderLayout = (LinearLayout)inflater.Inflate(Resource.Layout.buttonsLayout_footer, null);
+            var loaderLayout = inflater.Inflate(Resource.Layout.buttonsLayout_footer, null);
             ListView.AddFooterView(loaderLayout, null, false);
 
             Button nextB = view.FindViewById<Button>(Resource.Id.nextB);
@@ -197,7 +197,7 @@ namespace BP_Xamarin
 
         private async Task DownloadList(string url)
         {
-            var request = (HttpWebRequest)WebRequest.Create(new System.Uri(url));
+            var request = WebRequest.Create(new System.Uri(url));
             request.ContentType = "application/json";
             request.Method = "GET";
 
@@ -248,7 +248,7 @@ namespace BP_Xamarin
                 var headlines = new string[ArticleList.ITEMS.Count];
                 for (int i = 0; i < ArticleList.ITEMS.Count; i++)
                 {
-                    headlines[i] = ((ArticleList.ITEMS[i]).toString());
+                    headlines[i] = ArticleList.ITEMS[i].toString();
                 }
 
                 ListAdapter = new ArrayAdapter<string>(Activity, Android.Resource.Layout.SimpleListItem1, Android.Resource.Id.Text1, headlines);

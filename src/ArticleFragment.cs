@@ -185,7 +185,7 @@ namespace BP_Xamarin
 
         private async System.Threading.Tasks.Task DownloadArticle(string url)
         {
-            var request = (HttpWebRequest)WebRequest.Create(new System.Uri(url));
+            var request = WebRequest.Create(new System.Uri(url));
             request.ContentType = "application/json";
             request.Method = "GET";
 
