@@ -20,8 +20,8 @@ namespace BP_Xamarin
         private OnFragmentInteractionListener mListener;
 
         /// <summary>
-        /// Static like first, set by newInstance and read by the getters so the activity can
-        /// rebuild the fragment at the same page.
+        /// Static, set by newInstance and read by the getters, so the activity can rebuild the
+        /// fragment at the same page.
         /// </summary>
         static int page;
         static bool first;

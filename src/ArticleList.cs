@@ -12,7 +12,7 @@ namespace BP_Xamarin
     {
 
         /// <summary>
-        /// Static and shared: the list fragment fills it and ArticleFragment gets items from it by
+        /// Static and shared: the list fragment fills it and gets the tapped item from it by
         /// position.
         /// </summary>
         public static List<ArticleItem> ITEMS = new List<ArticleItem>();
