@@ -10,15 +10,15 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
-/// One test a job, then the failures the jobs meet, through MainActivity started as the example
+/// The app's uses, then the failures they meet, through MainActivity started as the example
 /// starts it, against the portal replacement on a free loopback port. One class, so the tests run
 /// one at a time: the app keeps static state.
 /// </summary>
-public class JobsTest
+public class MainActivityTest
 {
     private static readonly WebProxy portal, signInPage, nowhere;
 
-    static JobsTest()
+    static MainActivityTest()
     {
         portal = new WebProxy("127.0.0.1", FreePort());
         Portal.Start(portal.Address.Port);
@@ -50,7 +50,7 @@ public class JobsTest
 
     private readonly Activity activity;
 
-    public JobsTest()
+    public MainActivityTest()
     {
         Device.NetworkOn = true;
         WebRequest.DefaultWebProxy = portal;
