@@ -21,7 +21,7 @@ namespace NewsPortal
         }
 
         /// <summary>Listens under http://+:PORT/, so proxied requests (absolute URLs) are answered too.</summary>
-        public static HttpListener Start(int port)
+        public static void Start(int port)
         {
             var listener = new HttpListener();
             listener.Prefixes.Add("http://+:" + port + "/");
@@ -31,7 +31,6 @@ namespace NewsPortal
                 while (listener.IsListening)
                     Answer(listener.GetContext());
             });
-            return listener;
         }
 
         private static void Answer(HttpListenerContext context)
